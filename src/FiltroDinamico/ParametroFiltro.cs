@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using UtilitiesBriroVia.CustomComponents;
 
 namespace UtilitiesBriroVia.FiltroDinamico
 {
