@@ -29,7 +29,7 @@ namespace UtilitiesBriroVia
 
         /// <summary>
         /// Generates the slip data for one receivable and saves it; nothing is saved unless the
-        /// result holds exactly four entries.
+        /// result holds the five entries of a supported bank.
         /// </summary>
         public static void GerarCodBarraComUpdate(int idDup, decimal valorLiquido, string usuarioAtivo)
         {
@@ -40,8 +40,7 @@ namespace UtilitiesBriroVia
 
                 Dictionary<RetornoCodBarra, string> dicRetornoCodBarra = gerarCodBarra(idDup, valorLiquido, usuarioAtivo);
                 // An empty result from an unsupported bank has a count of 0 and skips the update.
-                // The guard checks for four, while the lookups below read five keys.
-                if (dicRetornoCodBarra?.Count == 4)
+                if (dicRetornoCodBarra?.Count == 5)
                 {
                     servicCCusto.setDuplicataUpdateCodigoBarras(idDup, dicRetornoCodBarra[RetornoCodBarra.CODBARRA],
                         dicRetornoCodBarra[RetornoCodBarra.BARCODEFORMAT],

@@ -123,8 +123,8 @@ namespace UtilitiesBriroVia
         }
 
         /// <summary>
-        /// Looks up by enum name, not by the mapped series string; for example "IDDUP" matches, but
-        /// "IDLAN" does not.
+        /// The inverse of getTipoSerie(TipoID): looks up by the mapped series string, so "IDLAN"
+        /// gives TipoID.IDDUP.
         /// </summary>
         public static TipoID getTipoSerie(string serie)
         {
@@ -132,12 +132,12 @@ namespace UtilitiesBriroVia
             {
                 preencherSeries();
 
-                if (nomeSerie.Count(row => row.Key.ToString() == serie) == 0)
+                if (nomeSerie.Count(row => row.Value == serie) == 0)
                 {
                     throw new Exception("Não foi possível encontrar o tipo pela serie (" + serie + ").");
                 }
 
-                KeyValuePair<TipoID, string> keyVal_tipo = nomeSerie.FirstOrDefault(row => row.Key.ToString() == serie);
+                KeyValuePair<TipoID, string> keyVal_tipo = nomeSerie.FirstOrDefault(row => row.Value == serie);
                 return keyVal_tipo.Key;
             }
             catch (Exception ex)

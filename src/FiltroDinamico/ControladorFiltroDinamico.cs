@@ -51,15 +51,14 @@ namespace UtilitiesBriroVia.FiltroDinamico
                     }
                 }
 
-                // Any previous filter form is closed even when the panel is kept, so it is never
-                // left running behind the new call.
-                if (formFiltroDinamico!=null)
-                {
-                    formFiltroDinamico.Close();
-                }
-
                 if (!existeFiltro)
                 {
+                    // The previous filter form is closed only when a new one replaces it.
+                    if (formFiltroDinamico!=null)
+                    {
+                        formFiltroDinamico.Close();
+                    }
+
 
                     // With no linked control, a zero-sized placeholder lets the sizing code below
                     // run unchanged.
@@ -77,7 +76,7 @@ namespace UtilitiesBriroVia.FiltroDinamico
                     painel = new Panel();
                     painel.Name = "painelFiltroDinamico";
                     painel.Size = new System.Drawing.Size(50, 50);
-                    painel.Location = new System.Drawing.Point(0, controlVinculado.Location.X);
+                    painel.Location = new System.Drawing.Point(0, controlVinculado.Location.Y);
                     painel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                             | System.Windows.Forms.AnchorStyles.Right)));
                     painel.TabIndex = 0;
