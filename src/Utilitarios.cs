@@ -132,7 +132,7 @@ namespace UtilitiesBriroVia
         /// <param name="isLimparInvalido">Apaga o texto inválido da caixa além de avisar.</param>
         public static void eventoVerificarNumInt(object sender, ToolTip toolTip, PermiteNumero permite, bool isLimparInvalido)
         {
-            string padrao = permite == PermiteNumero.NEGATIVO ? @"^-?\d+$" : @"^\d+$";
+            string padrao = permite == PermiteNumero.NEGATIVO ? @"^-?[0-9]+$" : @"^[0-9]+$";
             verificarNumero((TextBox)sender, toolTip, texto => Regex.IsMatch(texto, padrao), "Digite apenas números inteiros!", isLimparInvalido);
         }
 

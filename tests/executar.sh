@@ -30,7 +30,7 @@ psql -q -h 127.0.0.1 -p 54329 -U postgres -d brirovia_teste -v ON_ERROR_STOP=1 -
 
 pacotesNuget=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 export LANG=pt_BR.UTF-8
-xvfb-run -a mono "$pacotesNuget/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
+timeout 900 xvfb-run -a mono "$pacotesNuget/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
     tests/UtilitiesBriroVia.Tests/bin/Debug/net48/UtilitiesBriroVia.Tests.dll -parallel none -noshadow -xml "$dados/resultado.xml" "$@"
 python3 - "$dados/resultado.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET

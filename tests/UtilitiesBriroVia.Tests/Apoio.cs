@@ -65,7 +65,9 @@ namespace UtilitiesBriroVia.Tests
                 if (nova != null)
                 {
                     timer.Stop();
-                    acao(nova);
+                    // Uma falha aqui fecha a janela com Abort, que o teste vê depois do ShowDialog.
+                    try { acao(nova); }
+                    catch (Exception) { nova.DialogResult = DialogResult.Abort; }
                 }
             };
             timer.Start();
