@@ -135,10 +135,10 @@ namespace UtilitiesBriroVia
 
                 //FAZENDO CÁLCULO COM NOSSO NÚMERO PARA ACHAR DIGITO VERIFICADOR
                 string dvNossoNumero;
-                // The check digit of the reference number is Mod 10 over NUMERO, plus a fixed
-                // offset stored per bank. For example, a sum of 23 gives 30 - 23 = 7, and a sum
-                // that is a multiple of 10 gives 0.
-                int somaNossoNumero = somaParImpar(dadosCodBarra.NUMERO, true);
+                // The check digit of the reference number is Mod 10 over the padded NUMERO, plus
+                // a fixed offset stored per bank. For example, a sum of 23 gives 30 - 23 = 7, and
+                // a sum that is a multiple of 10 gives 0.
+                int somaNossoNumero = somaParImpar(barra2330, true);
                 somaNossoNumero += dadosCodBarra.NOSSONUMIFIXO.GetValueOrDefault();
                 if (somaNossoNumero < 10)
                 {
@@ -164,9 +164,9 @@ namespace UtilitiesBriroVia
 
                 int soma1 = soma(barra0609 + barra1019, 8);
                 // The general barcode digit combines the weighted sums of factor plus amount, of
-                // NUMERO and of its check digit. resultadoI then adds BARRAFIXO, which presumably
-                // covers the constant parts.
-                soma1 += soma(dadosCodBarra.NUMERO, 7);
+                // the padded NUMERO and of its check digit. resultadoI then adds BARRAFIXO, which
+                // presumably covers the constant parts.
+                soma1 += soma(barra2330, 7);
                 soma1 += System.Convert.ToInt32(dvNossoNumero) * 7;
                 string dvCodBarra = resultadoI(dadosCodBarra, soma1);
 

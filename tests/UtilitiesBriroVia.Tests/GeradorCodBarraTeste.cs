@@ -64,6 +64,16 @@ namespace UtilitiesBriroVia.Tests
         }
 
         [Fact]
+        public void ItauCalculaOsDigitosSobreONumeroComZeros()
+        {
+            Banco.Executar("INSERT INTO DUPLICATA (IDDUP, IDEMP, IDBANCO, NUMERO, DATAPREVBAIXA) VALUES (107, 1, 1, '98765', '2020-05-15')");
+            var boleto = GeradorCodBarra.gerarCodBarra(107, 1234.50m, "ANA");
+
+            conferirBoleto(boleto);
+            Assert.Equal("109/00098765-" + dvMod10("005712345109" + "00098765"), boleto[RetornoCodBarra.CNABNOSSONUMERO]);
+        }
+
+        [Fact]
         public void SantanderMontaONossoNumeroDasFatias()
         {
             var boleto = GeradorCodBarra.gerarCodBarra(102, 1234.50m, "ANA");
