@@ -319,11 +319,10 @@ namespace UtilitiesBriroVia
         {
             try
             {
-                // An index loop is used because cancelarProcessamento can remove entries from this
-                // list. A foreach over it would throw once the list changes.
-                for(int i = 0; i < listaDadosProcessamento.Count; i++)
+                // A copy of the list is walked because cancelarProcessamento can remove entries
+                // from this list, so every entry is visited once.
+                foreach (DadosProcessamento dadosProcessamento in listaDadosProcessamento.ToList())
                 {
-                    DadosProcessamento dadosProcessamento = listaDadosProcessamento[i];
                     if(dadosProcessamento.DataGridView != null)
                     {
                         cancelarProcessamento(dadosProcessamento.DataGridView);

@@ -70,5 +70,22 @@ namespace UtilitiesBriroVia.Tests
             Tela.Esperar(() => false, 200);
             Assert.Equal(0, finalizados);
         }
+
+        [Fact]
+        public void CancelarTodosAlcancaOQueVemDepoisDeUmTerminado()
+        {
+            var outroGrid = new DataGridView();
+            tela.Controls.Add(outroGrid);
+            processamento.iniciarProcessamento(grid, () => new List<object> { "a" }, finalizar, fonte);
+            Tela.Esperar(() => finalizados == 1);
+            var liberar = new ManualResetEvent(false);
+            processamento.iniciarProcessamento(outroGrid, () => { liberar.WaitOne(); return new List<object> { "b" }; }, finalizar, new BindingSource());
+
+            processamento.cancelarTodosProcessamentos();
+            liberar.Set();
+            Tela.Esperar(() => processamento.CountProcessamentosRodando() == 0);
+            Tela.Esperar(() => false, 200);
+            Assert.Equal(1, finalizados);
+        }
     }
 }
