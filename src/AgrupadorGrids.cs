@@ -590,7 +590,7 @@ namespace UtilitiesBriroVia
             try
             {
                 // Uses the first visible column as the label column for "TOTAL".
-                indexColunaGrupo = dataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index;
+                indexColunaGrupo = dataGridView.Columns.Cast<DataGridViewColumn>().Where(coluna => coluna.Visible).OrderBy(coluna => coluna.DisplayIndex).First().Index;
                 agruparLinhas(ref dataGridView, null, aSomar, LocalAgrupamento.NENHUM, null, true, false, indexColunaGrupo);
             }
             catch (Exception)

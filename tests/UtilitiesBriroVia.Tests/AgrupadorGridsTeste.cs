@@ -116,6 +116,16 @@ namespace UtilitiesBriroVia.Tests
         }
 
         [Fact]
+        public void ImprimirTotalPorNomePoeOTotalNaPrimeiraColunaVisivel()
+        {
+            grid.Columns[0].Visible = false;
+            grid.Columns[3].DisplayIndex = 0;
+            linhas(new object[] { "A", "x", 10 }, new object[] { "B", "y", 2.5 });
+            AgrupadorGrids.imprimirTotal(grid, new[] { "VALOR" });
+            Assert.Equal(new object[] { null, null, "     R$ 12,50", "    TOTAL" }, grid.Rows[2].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+        }
+
+        [Fact]
         public void PreencheLinhaComProximoSobeUmaLinhaEZera()
         {
             linhas(new object[] { null, null, null, 1 }, new object[] { null, null, null, null }, new object[] { "X", null, null, null });
