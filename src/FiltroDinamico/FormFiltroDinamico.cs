@@ -471,7 +471,7 @@ namespace UtilitiesBriroVia.FiltroDinamico
                         case "COMBOBOX":
                             if (((ComboBox)panelValor.FirstOrDefault().Controls[0]).SelectedValue == null)
                             {
-                                Utilitarios.mensagemInformacao("O valor selecionado '" + panelValor.FirstOrDefault().Text + "' não é valido para o filtro '" + nomeFiltro + "'!", "Ação inválida");
+                                Utilitarios.mensagemInformacao("O valor selecionado '" + panelValor.FirstOrDefault().Controls[0].Text + "' não é valido para o filtro '" + nomeFiltro + "'!", "Ação inválida");
                                 return null;
                             }
                             valorDigitado = ((ComboBox)panelValor.FirstOrDefault().Controls[0]).SelectedValue.ToString();

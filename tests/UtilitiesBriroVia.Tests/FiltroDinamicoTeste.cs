@@ -120,8 +120,9 @@ namespace UtilitiesBriroVia.Tests
                 Assert.Null(filtro.montarFiltro());
 
                 preencher(linha(0), ativo, "=", "7");
+                parte(linha(0), "panelValor").Controls[0].Text = "Talvez";
                 Assert.Null(filtro.montarFiltro());
-                Assert.Equal(new[] { "Ação inválida: O filtro selecionado 'Inexistente' não é valido!", "Ação inválida: O filtro selecionado 'Inexistente' não é valido!", "Ação inválida: O valor selecionado '' não é valido para o filtro 'CONVERT(ATIVO, System.Int32)'!" }, caixas);
+                Assert.Equal(new[] { "Ação inválida: O filtro selecionado 'Inexistente' não é valido!", "Ação inválida: O filtro selecionado 'Inexistente' não é valido!", "Ação inválida: O valor selecionado 'Talvez' não é valido para o filtro 'CONVERT(ATIVO, System.Int32)'!" }, caixas);
             }
         }
 
