@@ -17,5 +17,15 @@ namespace UtilitiesBriroVia.Tests
             BloqueioRegistro.deletarBloqueio(DescOrigem.IDMOV, 10);
             Assert.Null(BloqueioRegistro.estaBloqueado(DescOrigem.IDMOV, 10));
         }
+
+        [Fact]
+        public void BloqueioComUsuarioVazioPodeSerTomado()
+        {
+            Banco.Executar("DELETE FROM REGISTROBLOQUEADO");
+
+            BloqueioRegistro.addBloqueio(DescOrigem.IDBOB, 5, "");
+            BloqueioRegistro.addBloqueio(DescOrigem.IDBOB, 5, "EVA");
+            Assert.Equal("EVA", BloqueioRegistro.estaBloqueado(DescOrigem.IDBOB, 5));
+        }
     }
 }

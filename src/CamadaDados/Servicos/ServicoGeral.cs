@@ -33,7 +33,8 @@ namespace CamadaDados.Servicos
 
         public void setRegistroBloqueado(int idOrigem, string descOrigem, string codUsuario)
         {
-            AcessoDados.executar("INSERT INTO REGISTROBLOQUEADO (IDORIGEM, DESCORIGEM, CODUSUARIO) VALUES (@idOrigem, @descOrigem, @codUsuario)",
+            AcessoDados.executar("INSERT INTO REGISTROBLOQUEADO (IDORIGEM, DESCORIGEM, CODUSUARIO) VALUES (@idOrigem, @descOrigem, @codUsuario) " +
+                "ON CONFLICT (IDORIGEM, DESCORIGEM) DO UPDATE SET CODUSUARIO = EXCLUDED.CODUSUARIO",
                 ("idOrigem", idOrigem), ("descOrigem", descOrigem), ("codUsuario", codUsuario));
         }
 
