@@ -304,6 +304,9 @@ namespace UtilitiesBriroVia
             {
                 if (dataGridView.Rows.Count > 0)
                 {
+                    // Taken before any group row is inserted, so the grand-total count is the
+                    // number of data rows, as the group counts are.
+                    int quantidadeLinhasDados = dataGridView.Rows.Count;
 
                     DataGridViewRow actual;
 
@@ -454,9 +457,7 @@ namespace UtilitiesBriroVia
                         o[indexColunaGrupo] = "    TOTAL";
                         if (mostrarNumGrupo)
                         {
-                            // The count here is every grid row, group and total rows included, not
-                            // just the data rows.
-                            o[indexColunaGrupo] += " - (" + dataGridView.Rows.Count.ToString() + ")";
+                            o[indexColunaGrupo] += " - (" + quantidadeLinhasDados.ToString() + ")";
                         }
                         for (int i = 0; i < somaGeral.Length; i++)
                         {

@@ -65,7 +65,7 @@ namespace UtilitiesBriroVia.Tests
             linhas(new object[] { "A", "x", 10 }, new object[] { "A", "y", 20 }, new object[] { "B", "z", 5 });
             var g = grid;
             AgrupadorGrids.agruparLinhas(g, "GRUPO", somarValor, LocalAgrupamento.ABAIXO, null, true, true, 1);
-            Assert.Equal(new[] { "x|10", "y|20", "Total - (2)|30,00", "z|5", "Total - (1)|5,00", "    TOTAL - (5)|     35,00" }, tabela());
+            Assert.Equal(new[] { "x|10", "y|20", "Total - (2)|30,00", "z|5", "Total - (1)|5,00", "    TOTAL - (3)|     35,00" }, tabela());
         }
 
         [Fact]
@@ -92,7 +92,7 @@ namespace UtilitiesBriroVia.Tests
             linhas(new object[] { "A", "x", 10, 1 }, new object[] { "A", "x", 5, 0 }, new object[] { "A", "y", 20, 2 });
             AgrupadorGrids.agruparLinhasMultiplos(grid, "GRUPO", somarValor, LocalAgrupamento.ABAIXO, null, true, true, 0, new[] { 1 }, 3);
             Assert.Equal(new[] { "x|10", "x|5", "|10,00", "y|20", "|20,00", "|     30,00" }, tabela());
-            Assert.Equal(new object[] { "Total - (2)", "Total - (1)", "    TOTAL - (5)" }, new[] { 2, 4, 5 }.Select(i => grid[0, i].Value));
+            Assert.Equal(new object[] { "Total - (2)", "Total - (1)", "    TOTAL - (3)" }, new[] { 2, 4, 5 }.Select(i => grid[0, i].Value));
         }
 
         [Fact]
