@@ -53,8 +53,8 @@ namespace UtilitiesBriroVia.FiltroDinamico
                 tamanhoMaximizado = 300;
                 tamanhoMinimizado = tamanhoPainel;
                 tamanhoMaximo = 300;
-                // Captured before any row is added, so later heights are this base plus the row
-                // area.
+                // Captured before any row is added, so later client heights are this base plus the
+                // row area; the frame, if any, comes on top.
                 tamanhoInicialForm = ClientSize.Height;
                 linhaAtual = 1;
                 // The parameter list must be set before the first row is built, because the row
@@ -115,9 +115,9 @@ namespace UtilitiesBriroVia.FiltroDinamico
                     // Collapsed, the cap is one row. Example: with 3 rows (150 > 50) the form
                     // keeps room for one row and the rest scroll.
                     if (tamanhoPaineis <= tamanhoMaximo)
-                        Height = tamanhoInicialForm + flowLayoutPanel1.Controls.Count * tamanhoPainel;
+                        ClientSize = new Size(ClientSize.Width, tamanhoInicialForm + flowLayoutPanel1.Controls.Count * tamanhoPainel);
                     else
-                        Height = tamanhoInicialForm + tamanhoMaximo;
+                        ClientSize = new Size(ClientSize.Width, tamanhoInicialForm + tamanhoMaximo);
                 }
                 else
                 {    //maximizar
@@ -126,9 +126,9 @@ namespace UtilitiesBriroVia.FiltroDinamico
                     // Expanded, the cap is 300, six rows. Example: with 8 rows (400) the form
                     // shows 300 and the rest scroll.
                     if (tamanhoPaineis < tamanhoMaximo)
-                        Height = tamanhoInicialForm + flowLayoutPanel1.Controls.Count * tamanhoPainel;
+                        ClientSize = new Size(ClientSize.Width, tamanhoInicialForm + flowLayoutPanel1.Controls.Count * tamanhoPainel);
                     else
-                        Height = tamanhoInicialForm + tamanhoMaximo;
+                        ClientSize = new Size(ClientSize.Width, tamanhoInicialForm + tamanhoMaximo);
                 }
                 // The button's own image is flipped in place, so the arrow turns on every toggle.
                 buttonMinimizar.Image.RotateFlip(RotateFlipType.Rotate180FlipNone);

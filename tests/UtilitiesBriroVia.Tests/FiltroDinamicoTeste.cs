@@ -169,6 +169,20 @@ namespace UtilitiesBriroVia.Tests
         }
 
         [Fact]
+        public void OcultarNaJanelaComMolduraGuardaAMoldura()
+        {
+            using (var solto = new FormFiltroDinamico(new List<ParametroFiltro> { nome }, pesquisas.Add))
+            {
+                solto.Show();
+                int moldura = solto.Height - solto.ClientSize.Height;
+                Assert.True(moldura > 0);
+                ((Button)solto.Controls["buttonMinimizar"]).PerformClick();
+                Assert.Equal(Tela.Campo<int>(solto, "tamanhoInicialForm") + 50, solto.ClientSize.Height);
+                Assert.Equal(moldura, solto.Height - solto.ClientSize.Height);
+            }
+        }
+
+        [Fact]
         public void CaixasNumericasAvisamTextoInvalido()
         {
             var aviso = Tela.Campo<ToolTip>(filtro, "toolTipValorInvalid");
