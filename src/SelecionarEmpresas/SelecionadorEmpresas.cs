@@ -19,9 +19,9 @@ namespace UtilitiesBriroVia.SelecionarEmpresas
             }
             else
             {
-                NomeEmpresa = listaEmpresaSelecionada.FirstOrDefault().NOME;
+                NomeEmpresa = listaEmpresaSelecionada.FirstOrDefault()?.NOME;
                 // Example: three selected out of ten gives "Empresa: <first name> (Mais 2)"; a
-                // single selection adds no suffix.
+                // single selection adds no suffix, and an empty one leaves the name blank.
                 string QntAditional = listaEmpresaSelecionada.Count() > 1? " (Mais " + (listaEmpresaSelecionada.Count() -1).ToString() + ")": "";
                 NomeEmpresa += QntAditional;
             }

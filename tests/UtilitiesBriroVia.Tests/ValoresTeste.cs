@@ -96,6 +96,7 @@ namespace UtilitiesBriroVia.Tests
             Assert.Equal("Empresa: TODAS", SelecionadorEmpresas.GerarTextoEmpresaSelecionada(todas, todas));
             Assert.Equal("Empresa: Empresa 3 (Mais 2)", SelecionadorEmpresas.GerarTextoEmpresaSelecionada(todas.Skip(2).Take(3).ToList(), todas));
             Assert.Equal("Empresa: Empresa 1", SelecionadorEmpresas.GerarTextoEmpresaSelecionada(todas.Take(1).ToList(), todas));
+            Assert.Equal("Empresa: ", SelecionadorEmpresas.GerarTextoEmpresaSelecionada(new List<BD_Empresa>(), todas));
         }
 
         [Fact]
