@@ -286,7 +286,7 @@ namespace UtilitiesBriroVia
             }
             catch (Exception ex)
             {
-                new Exception("Erro ao marcar todas as linhas: " + ex.Message, ex);
+                throw new Exception("Erro ao marcar todas as linhas: " + ex.Message, ex);
             }
         }
 

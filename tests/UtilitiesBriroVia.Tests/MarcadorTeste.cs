@@ -90,6 +90,9 @@ namespace UtilitiesBriroVia.Tests
             marcador.remarcar(ref grid);
             Assert.Equal("1", marcados());
             Assert.Equal(new[] { "3" }, marcador.getListaID());
+
+            var colunaErrada = new Marcador(0, 9);
+            Assert.StartsWith("Erro ao marcar todas as linhas: ", Assert.Throws<Exception>(() => colunaErrada.marcarTodas(ref grid)).Message);
         }
     }
 }
