@@ -16,7 +16,7 @@ namespace UtilitiesBriroVia
     {
         /// <summary>
         /// Base date for the due-date factor: the number of whole days from this date to the due
-        /// date goes into the barcode.
+        /// date goes into the barcode, starting again at 1000 after 9999 (from 2025-02-22).
         /// </summary>
         private static DateTime dataInicioBanco = new DateTime(1997, 10, 7);
         /// <summary>
@@ -114,9 +114,9 @@ namespace UtilitiesBriroVia
                 string barra0104 = dadosCodBarra.CODIGOBANCO + dadosCodBarra.CODIGOMOEDA;
 
                 // A null due date becomes DateTime.MinValue, which makes the factor negative.
-                // TotalDays has no padding here, so the factor must already have four digits to
-                // keep the layout aligned.
-                string barra0609 = ((dadosCodBarra.DATAPREVBAIXA.GetValueOrDefault().Date) - dataInicioBanco).TotalDays + ""; // DIAS
+                // There is no padding here: the factor keeps four digits because day 10000 starts
+                // again at 1000.
+                string barra0609 = ((((dadosCodBarra.DATAPREVBAIXA.GetValueOrDefault().Date) - dataInicioBanco).Days - 1000) % 9000 + 1000) + ""; // DIAS
 
                 // Amount in cents without a separator, for example 1234.5 becomes "123450" and
                 // then "0000123450". Removing the comma only helps under cultures that use a comma
@@ -252,7 +252,7 @@ namespace UtilitiesBriroVia
 
                 string barra0104 = dadosCodBarra.CODIGOBANCO + dadosCodBarra.CODIGOMOEDA;
 
-                string barra0609 = ((dadosCodBarra.DATAPREVBAIXA.GetValueOrDefault().Date) - dataInicioBanco).TotalDays + ""; // DIAS
+                string barra0609 = ((((dadosCodBarra.DATAPREVBAIXA.GetValueOrDefault().Date) - dataInicioBanco).Days - 1000) % 9000 + 1000) + ""; // DIAS
 
                 string barra1019 = valorLiquido.ToString("0.00").Replace(",", "").PadLeft(10, '0');
 
@@ -382,7 +382,7 @@ namespace UtilitiesBriroVia
                 Dictionary<RetornoCodBarra, string> dcRetorno = new Dictionary<RetornoCodBarra, string>();
 
                 string codigo = (dadosCodBarra.CODIGOBANCO + dadosCodBarra.CODIGOMOEDA).PadLeft(4, '0');
-                string dataVencimento = ((dadosCodBarra.DATAPREVBAIXA.GetValueOrDefault().Date) - dataInicioBanco).TotalDays.ToString().PadLeft(4, '0');
+                string dataVencimento = ((((dadosCodBarra.DATAPREVBAIXA.GetValueOrDefault().Date) - dataInicioBanco).Days - 1000) % 9000 + 1000).ToString().PadLeft(4, '0');
                 string barra1019 = valorLiquido.ToString("0.00").Replace(",", "").PadLeft(10, '0');
                 string barra2021 = "9";
                 string convenio = dadosCodBarra.CONVENIO.PadLeft(7, '0');

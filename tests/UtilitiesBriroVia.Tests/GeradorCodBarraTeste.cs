@@ -37,12 +37,12 @@ namespace UtilitiesBriroVia.Tests
         }
 
         /// <summary>Confere o código de 44 posições e a linha digitável que sai dele.</summary>
-        static void conferirBoleto(Dictionary<RetornoCodBarra, string> boleto)
+        static void conferirBoleto(Dictionary<RetornoCodBarra, string> boleto, string fator = "8256")
         {
             string codigo = boleto[RetornoCodBarra.CODBARRA], linha = boleto[RetornoCodBarra.DIGITAVEL];
             Assert.Matches("^[0-9]{44}$", codigo);
             Assert.Equal(dvGeral(codigo), codigo[4] - '0');
-            Assert.Equal("82560000123450", codigo.Substring(5, 14));
+            Assert.Equal(fator + "0000123450", codigo.Substring(5, 14));
             string campo1 = codigo.Substring(0, 4) + codigo.Substring(19, 5), campo2 = codigo.Substring(24, 10), campo3 = codigo.Substring(34, 10);
             Assert.Equal(campo1 + dvMod10(campo1) + campo2 + dvMod10(campo2) + campo3 + dvMod10(campo3) + codigo[4] + codigo.Substring(5, 14), linha);
             Assert.Equal(112, boleto[RetornoCodBarra.BARCODEFORMAT].Length);
@@ -71,6 +71,15 @@ namespace UtilitiesBriroVia.Tests
 
             conferirBoleto(boleto);
             Assert.Equal("109/00098765-" + dvMod10("005712345109" + "00098765"), boleto[RetornoCodBarra.CNABNOSSONUMERO]);
+        }
+
+        [Fact]
+        public void FatorDeVencimentoRecomecaEm1000DepoisDe9999()
+        {
+            // 2025-02-22 é o dia 10000 desde 1997-10-07 e volta ao fator 1000; 2025-03-01 dá 1007.
+            Banco.Executar("INSERT INTO DUPLICATA (IDDUP, IDEMP, IDBANCO, NUMERO, DATAPREVBAIXA) VALUES (108, 1, 1, '12345678', '2025-03-01'), (109, 1, 2, '12345678', '2025-03-01'), (110, 1, 4, '1', '2025-03-01')");
+            foreach (int idDup in new[] { 108, 109, 110 })
+                conferirBoleto(GeradorCodBarra.gerarCodBarra(idDup, 1234.50m, "ANA"), "1007");
         }
 
         [Fact]
