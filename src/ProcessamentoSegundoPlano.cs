@@ -213,8 +213,7 @@ namespace UtilitiesBriroVia
             try
             {
                 // Reading Result on a cancelled run would throw, so nothing in this block runs
-                // when Cancelled is true. A null e also skips the whole block, because null ==
-                // false is false.
+                // when Cancelled is true; such a run goes to the else below.
                 if (e?.Cancelled == false)
                 {
                     DadosProcessamento dadosProcessamento = getDadosBackgroundWorker(backgroundWorker);
@@ -265,6 +264,17 @@ namespace UtilitiesBriroVia
 
                     // Se foi passado um método para o 'MetodoFinalizar_SegundoPlano', ele será chamado aqui
                     dadosProcessamento?.MetodoFinalizar?.Invoke(backgroundWorker, e);
+                }
+                else
+                {
+                    // A cancelled run still takes its own panel away. The grid is shown again unless
+                    // a newer run on it is going, which keeps it hidden behind its own panel.
+                    DadosProcessamento dadosCancelado = getDadosBackgroundWorker(backgroundWorker);
+                    dadosCancelado?.PainelProgresso?.Parent?.Controls.Remove(dadosCancelado.PainelProgresso);
+                    if (dadosCancelado?.DataGridView != null && !listaDadosProcessamento.Any(row => row.DataGridView == dadosCancelado.DataGridView && row.BackgroundWorker.IsBusy && !row.BackgroundWorker.CancellationPending))
+                    {
+                        dadosCancelado.DataGridView.Visible = true;
+                    }
                 }
             }
             catch (Exception ex)

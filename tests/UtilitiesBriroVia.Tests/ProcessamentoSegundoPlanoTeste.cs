@@ -69,6 +69,31 @@ namespace UtilitiesBriroVia.Tests
             Tela.Esperar(() => processamento.CountProcessamentosRodando() == 0);
             Tela.Esperar(() => false, 200);
             Assert.Equal(0, finalizados);
+            Assert.True(grid.Visible);
+            Assert.Equal(0, paineis());
+        }
+
+        int paineis() => tela.Controls.Cast<Control>().Count(c => c.Name == "panelSegundoPlano");
+
+        [Fact]
+        public void NovaConsultaNoMesmoGridTiraOPainelDaCancelada()
+        {
+            var liberarVelha = new ManualResetEvent(false);
+            var liberarNova = new ManualResetEvent(false);
+            processamento.iniciarProcessamento(grid, () => { liberarVelha.WaitOne(); return new List<object> { "velho" }; }, finalizar, fonte);
+            processamento.iniciarProcessamento(grid, () => { liberarNova.WaitOne(); return new List<object> { "novo" }; }, finalizar, fonte);
+
+            liberarVelha.Set();
+            Tela.Esperar(() => processamento.CountProcessamentosRodando() == 1);
+            Tela.Esperar(() => paineis() == 1, 500);
+            Assert.Equal(1, paineis());
+            Assert.False(grid.Visible);
+
+            liberarNova.Set();
+            Tela.Esperar(() => finalizados == 1);
+            Assert.Equal(new object[] { "novo" }, fonte.List.Cast<object>());
+            Assert.True(grid.Visible);
+            Assert.Equal(0, paineis());
         }
 
         [Fact]
