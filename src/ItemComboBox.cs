@@ -62,7 +62,7 @@ namespace UtilitiesBriroVia
                 {
 
                     if (x.Texto.ToUpper() == "TODOS")
-                        return -1;
+                        return y.Texto.ToUpper() == "TODOS" ? 0 : -1;
                     else
                     {
                         if (y.Texto.ToUpper() == "TODOS")
