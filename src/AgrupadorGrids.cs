@@ -480,7 +480,7 @@ namespace UtilitiesBriroVia
         }
 
         /// <summary>
-        /// Cell values are joined with no separator, so "1"+"23" and "12"+"3" give the same key.
+        /// Each cell value goes in after its length, so "1"+"23" and "12"+"3" give different keys.
         /// </summary>
         private static string calcularLimitador(DataGridViewRow dataGridViewRow, int[] listaIndexNaoAgrupar)
 
@@ -488,7 +488,8 @@ namespace UtilitiesBriroVia
             string v = "";
             foreach (var item in listaIndexNaoAgrupar)
             {
-                v += dataGridViewRow.Cells[item].Value?.ToString();
+                string valorCelula = dataGridViewRow.Cells[item].Value?.ToString();
+                v += valorCelula?.Length + ":" + valorCelula;
             }
             return v;
         }
