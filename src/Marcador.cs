@@ -61,7 +61,7 @@ namespace UtilitiesBriroVia
                         else
                         {
                             dataGridView[indexColunaCheckBox, index].Value = true;
-                            listaID.Add(id);
+                            if (!listaID.Contains(id)) listaID.Add(id);
                             colorirLinha(ref dataGridView, index, true);
                         }
                     }
@@ -107,7 +107,7 @@ namespace UtilitiesBriroVia
                     else
                     {
                         dataGridView[indexColunaCheckBox, index].Value = true;
-                        listaID.Add(id);
+                        if (!listaID.Contains(id)) listaID.Add(id);
                         colorirLinha(ref dataGridView, index, true);
                     }
                 }
@@ -341,7 +341,7 @@ namespace UtilitiesBriroVia
                         else
                         {
                             row.Cells[indexColunaCheckBox].Value = true;
-                            listaID.Add(id);
+                            if (!listaID.Contains(id)) listaID.Add(id);
                             colorirLinha(ref dataGridView, row.Index, true);
                         }
 
