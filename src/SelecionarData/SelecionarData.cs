@@ -6,10 +6,12 @@ namespace UtilitiesBriroVia.SelecionarData
     {
         public static DateTime dialogSelecinarData()
         {
-            FormSelecionarData formSelecionarData = new FormSelecionarData();
-            if(formSelecionarData.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (FormSelecionarData formSelecionarData = new FormSelecionarData())
             {
-                return formSelecionarData.DateTimeSelecionado;
+                if(formSelecionarData.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    return formSelecionarData.DateTimeSelecionado;
+                }
             }
 
             // DateTime.MinValue means the dialog was closed without OK, so callers must test for
@@ -20,10 +22,12 @@ namespace UtilitiesBriroVia.SelecionarData
 
         public static DateTime dialogSelecionarDataHora()
         {
-            FormSelecionarDataHora formSelecionarData = new FormSelecionarDataHora();
-            if (formSelecionarData.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (FormSelecionarDataHora formSelecionarData = new FormSelecionarDataHora())
             {
-                return formSelecionarData.DateTimeSelecionado;
+                if (formSelecionarData.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    return formSelecionarData.DateTimeSelecionado;
+                }
             }
 
             // Same rule as the date-only dialog: MinValue means no date and time was chosen.
