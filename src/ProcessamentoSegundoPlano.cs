@@ -182,12 +182,13 @@ namespace UtilitiesBriroVia
                     ParametroMetodoConsultar = parametroMetodoConsultar,
                     MetodoConsultarComParametro = metodoConsultarComParametro
                 };
-                // This must happen before RunWorkerAsync, since DoWork and the completion handler
-                // find their data by searching this list for the worker.
+                // This must happen before RunWorkerAsync, since the completion handler finds its
+                // data by searching this list for the worker.
                 listaDadosProcessamento.Add(dadosProcessamento);
 
                 // Inicia o carregamento da consulta em segundo plano
-                backgroundWorker.RunWorkerAsync();
+                // DoWork gets its data as the argument, so the worker thread never reads this list.
+                backgroundWorker.RunWorkerAsync(dadosProcessamento);
             }
             catch (Exception ex)
             {
@@ -440,10 +441,9 @@ namespace UtilitiesBriroVia
         private void BackgroundWorkerPadrao_DoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker backgroundWorker = (BackgroundWorker)sender;
-            // The lookup finds data only because the entry is added to the list before
-            // RunWorkerAsync is called. If no entry is found, both queries are skipped and the
-            // result is the empty list created below.
-            DadosProcessamento dadosProcessamento = getDadosBackgroundWorker(backgroundWorker);
+            // The data comes as the argument of RunWorkerAsync, not from the shared list, which the
+            // UI thread may be changing meanwhile.
+            DadosProcessamento dadosProcessamento = (DadosProcessamento)e.Argument;
 
             // With no query method given, this empty list becomes the result, so the BindingSource
             // gets an empty list instead of null.
