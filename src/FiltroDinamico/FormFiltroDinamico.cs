@@ -361,6 +361,8 @@ namespace UtilitiesBriroVia.FiltroDinamico
             {
                 flowLayoutPanel1.Controls.Remove(painel);
                 ajustaTamanhoTela((Panel)painel, false);
+                // The removed row and its inputs are disposed, not just dropped.
+                painel.Dispose();
                 if (flowLayoutPanel1.Controls.Count > 0)
                 {
                     // After a removal the new top row must lose its junction combo and label, or
@@ -604,7 +606,10 @@ namespace UtilitiesBriroVia.FiltroDinamico
                         controle.KeyDown += ControlValor_KeyDown;
                         controle.Dock = DockStyle.Fill;
                         // Clearing first keeps a single value input in the panel, because
-                        // montarFiltro reads Controls[0].
+                        // montarFiltro reads Controls[0]. The old input is disposed, not just
+                        // dropped.
+                        foreach (Control antigo in panelValor.FirstOrDefault().Controls.Cast<Control>().ToList())
+                            antigo.Dispose();
                         panelValor.FirstOrDefault().Controls.Clear();
                         panelValor.FirstOrDefault().Controls.Add(controle);
                         controle.Focus();
