@@ -127,11 +127,11 @@ namespace UtilitiesBriroVia
 
                 string barra2330 = dadosCodBarra.NUMERO.PadLeft(8, '0');
 
-                string barra3634 = dadosCodBarra.AGENCIA;
+                string barra3235 = dadosCodBarra.AGENCIA;
 
-                string barra3740 = dadosCodBarra.CONTACORRENTE;
+                string barra3640 = dadosCodBarra.CONTACORRENTE;
 
-                string barra4143 = "000";
+                string barra4244 = "000";
 
                 //FAZENDO CÁLCULO COM NOSSO NÚMERO PARA ACHAR DIGITO VERIFICADOR
                 string dvNossoNumero;
@@ -158,7 +158,7 @@ namespace UtilitiesBriroVia
                 }
                 //FIM...
 
-                string barra4445 = dadosCodBarra.DACCONTACORRENTE;
+                string barra4141 = dadosCodBarra.DACCONTACORRENTE;
 
                 // calcula de cod barras
 
@@ -171,12 +171,10 @@ namespace UtilitiesBriroVia
                 string dvCodBarra = resultadoI(dadosCodBarra, soma1);
 
                 // compoe cod barras
-                string codBarra = barra0104 + dvCodBarra + barra0609 + barra1019 + barra2022 + barra2330 + dvNossoNumero + barra3634 + barra3740 + barra4445 + barra4143;
+                string codBarra = barra0104 + dvCodBarra + barra0609 + barra1019 + barra2022 + barra2330 + dvNossoNumero + barra3235 + barra3640 + barra4141 + barra4244;
                 dcRetorno.Add(RetornoCodBarra.CODBARRA, codBarra);
 
-                // The arguments are named because the parameter names follow the typeable-line
-                // positions rather than the barcode positions.
-                string codBarraDigitavel = gerarCodBarraItauDigitavel(barra0104, barra0609, barra1019, barra2330, barra2022, barra4244: barra4143, barra0505: dvCodBarra, barra3131: dvNossoNumero, barra3235: barra3634, barra3640: barra3740, dacContaCorrente: dadosCodBarra.DACCONTACORRENTE);
+                string codBarraDigitavel = gerarCodBarraItauDigitavel(barra0104, barra0609, barra1019, barra2330, barra2022, barra4244, dvCodBarra, dvNossoNumero, barra3235, barra3640, dadosCodBarra.DACCONTACORRENTE);
                 dcRetorno.Add(RetornoCodBarra.DIGITAVEL, codBarraDigitavel);
 
                 // The reference number is stored as carteira/number-digit, for example
@@ -256,56 +254,53 @@ namespace UtilitiesBriroVia
 
                 string barra1019 = valorLiquido.ToString("0.00").Replace(",", "").PadLeft(10, '0');
 
-                string barra2021 = "9";
+                string barra2020 = "9";
 
-                string barra2224 = dadosCodBarra.CONVENIO;
+                string barra2127 = dadosCodBarra.CONVENIO;
 
                 // The reference is padded to 12 digits; the Mod 11 digit below makes it 13.
-                string barra2535 = BarraRefNossoNumero.PadLeft(12, '0');
+                string barra2840 = BarraRefNossoNumero.PadLeft(12, '0');
 
-                string barra3636 = "0";
+                string barra4141 = "0";
 
-                string barra3738 = dadosCodBarra.CARTEIRA;
+                string barra4244 = dadosCodBarra.CARTEIRA;
 
                 // DIGITO VERIFICADOR
-                int somaNossoNumero = soma(barra2535, 5);
+                int somaNossoNumero = soma(barra2840, 5);
                 int resultadoRest;
                 resultadoRest = Convert.ToInt32(somaNossoNumero / 11);
                 resultadoRest = Convert.ToInt32(somaNossoNumero - (resultadoRest * 11));
-                string barra3939 = "";
+                string barra4040 = "";
 
                 if (resultadoRest == 0 || resultadoRest == 1)
                 {
-                    barra3939 = "0";
+                    barra4040 = "0";
                 }
                 if (resultadoRest == 10)
                 {
-                    barra3939 = "1";
+                    barra4040 = "1";
                 }
                 if (resultadoRest > 1 && resultadoRest != 10)
                 {
-                    barra3939 = (11 - resultadoRest) + "";
+                    barra4040 = (11 - resultadoRest) + "";
                 }
 
                 // The digit is appended before the barcode sum, so it takes part in the general
                 // check digit.
-                barra2535 = barra2535 + barra3939;
+                barra2840 = barra2840 + barra4040;
 
                 // calcula de cod barras
-                int soma1 = soma(barra0609 + barra1019 + barra2535, 8);
-                string res1 = resultadoI(dadosCodBarra, soma1);
+                int soma1 = soma(barra0609 + barra1019 + barra2840, 8);
+                string dvCodBarra = resultadoI(dadosCodBarra, soma1);
 
                 // compoe cod barras
-                string codBarra = barra0104 + res1 + barra0609 + barra1019 + barra2021 + barra2224 + barra2535 +
-                                  barra3636 + barra3738;
+                string codBarra = barra0104 + dvCodBarra + barra0609 + barra1019 + barra2020 + barra2127 + barra2840 +
+                                  barra4141 + barra4244;
                 dcRetorno.Add(RetornoCodBarra.CODBARRA, codBarra);
-                string codBarraDigitavel = gerarCodBarraSantanderDigitavel(barra0104: barra0104, barra0609: barra0609,
-                                                                           barra1019: barra1019, barra2127: barra2224,
-                                                                           barra2840: barra2535, barra4141: barra3636,
-                                                                           barra4244: barra3738, barra0505: res1);
+                string codBarraDigitavel = gerarCodBarraSantanderDigitavel(barra0104, barra0609, barra1019, barra2127, barra2840, barra4141, barra4244, dvCodBarra);
                 dcRetorno.Add(RetornoCodBarra.DIGITAVEL, codBarraDigitavel);
 
-                dcRetorno.Add(RetornoCodBarra.CNABNOSSONUMERO, barra2535);
+                dcRetorno.Add(RetornoCodBarra.CNABNOSSONUMERO, barra2840);
                 if (!dcRetorno.ContainsKey(RetornoCodBarra.CNABNOSSONUMEROCORRESPONDENTE))
                 {
                     dcRetorno.Add(RetornoCodBarra.CNABNOSSONUMEROCORRESPONDENTE, null);
@@ -320,7 +315,7 @@ namespace UtilitiesBriroVia
         }
 
         /// <summary>
-        /// The constant "9" matches the fixed barra2021 of the barcode. barra2127 needs 7
+        /// The constant "9" matches the fixed barra2020 of the barcode. barra2127 needs 7
         /// characters and barra2840 needs 13.
         /// </summary>
         private static string gerarCodBarraSantanderDigitavel(string barra0104, string barra0609, string barra1019, string barra2127, string barra2840, string barra4141, string barra4244, string barra0505)
@@ -384,18 +379,18 @@ namespace UtilitiesBriroVia
                 string codigo = (dadosCodBarra.CODIGOBANCO + dadosCodBarra.CODIGOMOEDA).PadLeft(4, '0');
                 string dataVencimento = ((((dadosCodBarra.DATAPREVBAIXA.GetValueOrDefault().Date) - dataInicioBanco).Days - 1000) % 9000 + 1000).ToString().PadLeft(4, '0');
                 string barra1019 = valorLiquido.ToString("0.00").Replace(",", "").PadLeft(10, '0');
-                string barra2021 = "9";
+                string barra2020 = "9";
                 string convenio = dadosCodBarra.CONVENIO.PadLeft(7, '0');
                 string numeroControle = nossoNumero.PadLeft(13, '0');
                 string impressao = "0";//Apenas impressão
                 string carteira = dadosCodBarra.CARTEIRA;
 
-                string inicio = codigo + dataVencimento + barra1019 + barra2021 + convenio + numeroControle + impressao + carteira;
+                string inicio = codigo + dataVencimento + barra1019 + barra2020 + convenio + numeroControle + impressao + carteira;
 
                 // The check digit is computed over the 43 digits without it and is then placed at
                 // position 5.
                 string verificador = CalcularCodigoBarrasDigitoVerificador(inicio);
-                string codBarra = codigo + verificador + dataVencimento + barra1019 + barra2021 + convenio + numeroControle + impressao + carteira;
+                string codBarra = codigo + verificador + dataVencimento + barra1019 + barra2020 + convenio + numeroControle + impressao + carteira;
                 dcRetorno.Add(RetornoCodBarra.CODBARRA, codBarra);
 
                 string codBarraDigitavel = gerarCodBarraSantanderDigitavel(codigo, dataVencimento, barra1019, convenio, numeroControle, impressao, carteira, verificador);
