@@ -36,13 +36,13 @@ namespace UtilitiesBriroVia
             try
             {
 
-                ServicoFinanceiro servicCCusto = new ServicoFinanceiro();
+                ServicoFinanceiro servicoFinanceiro = new ServicoFinanceiro();
 
                 Dictionary<RetornoCodBarra, string> dicRetornoCodBarra = gerarCodBarra(idDup, valorLiquido, usuarioAtivo);
                 // An empty result from an unsupported bank has a count of 0 and skips the update.
                 if (dicRetornoCodBarra?.Count == 5)
                 {
-                    servicCCusto.setDuplicataUpdateCodigoBarras(idDup, dicRetornoCodBarra[RetornoCodBarra.CODBARRA],
+                    servicoFinanceiro.setDuplicataUpdateCodigoBarras(idDup, dicRetornoCodBarra[RetornoCodBarra.CODBARRA],
                         dicRetornoCodBarra[RetornoCodBarra.BARCODEFORMAT],
                         dicRetornoCodBarra[RetornoCodBarra.DIGITAVEL],
                         dicRetornoCodBarra[RetornoCodBarra.CNABNOSSONUMERO],
@@ -232,7 +232,7 @@ namespace UtilitiesBriroVia
         /// Santander layout: the reference number is cut from NUMERO using two slices configured
         /// per bank.
         /// </summary>
-        private static Dictionary<RetornoCodBarra, string> gerarCodBarraSantander(RL_DadosCodBarra dadosCodBarra, int idLan, decimal valorLiquido)
+        private static Dictionary<RetornoCodBarra, string> gerarCodBarraSantander(RL_DadosCodBarra dadosCodBarra, int idDup, decimal valorLiquido)
         {
             try
             {
@@ -673,9 +673,9 @@ namespace UtilitiesBriroVia
         /// Reads right to left with weights 2 to 9. (sum × 10) mod 11 equals 11 minus the
         /// remainder, and results 0, 1 and 10 map to 1.
         /// </summary>
-        private static string CalcularCodigoBarrasDigitoVerificador(string nossoNumero)
+        private static string CalcularCodigoBarrasDigitoVerificador(string codigoBarras)
         {
-            string nossoNumeroDigitoVerificador;
+            string digitoVerificador;
 
             try
             {
@@ -683,10 +683,10 @@ namespace UtilitiesBriroVia
                 int multiplicadorFinal = 9;
                 int multiplicador = multiplicadorInicial;
 
-                string cadeiaNossoNumero = new string(nossoNumero.ToArray().Reverse().ToArray());
+                string cadeiaCodigoBarras = new string(codigoBarras.ToArray().Reverse().ToArray());
 
                 int soma = 0;
-                foreach (char caracter in cadeiaNossoNumero)
+                foreach (char caracter in cadeiaCodigoBarras)
                 {
                     soma += (Utilitarios.ToInt(caracter.ToString()) * multiplicador);
                     multiplicador++;
@@ -711,14 +711,14 @@ namespace UtilitiesBriroVia
                         break;
                 }
 
-                nossoNumeroDigitoVerificador = dv.ToString();
+                digitoVerificador = dv.ToString();
             }
             catch (Exception ex)
             {
                 throw Utilitarios.lancarExcecao(ex, null);
             }
 
-            return nossoNumeroDigitoVerificador;
+            return digitoVerificador;
         }
         #endregion
 
