@@ -146,7 +146,7 @@ namespace UtilitiesBriroVia
                 }
                 else
                 {
-                    somaNossoNumero = System.Convert.ToInt32(somaNossoNumero / 10) * 10 + 10 - somaNossoNumero;
+                    somaNossoNumero = somaNossoNumero / 10 * 10 + 10 - somaNossoNumero;
                 }
                 if (somaNossoNumero == 10)
                 {
@@ -268,8 +268,8 @@ namespace UtilitiesBriroVia
                 // DIGITO VERIFICADOR
                 int somaNossoNumero = soma(barra2840, 5);
                 int resultadoRest;
-                resultadoRest = Convert.ToInt32(somaNossoNumero / 11);
-                resultadoRest = Convert.ToInt32(somaNossoNumero - (resultadoRest * 11));
+                resultadoRest = somaNossoNumero / 11;
+                resultadoRest = somaNossoNumero - (resultadoRest * 11);
                 string barra4040 = "";
 
                 if (resultadoRest == 0 || resultadoRest == 1)
@@ -448,11 +448,9 @@ namespace UtilitiesBriroVia
                 // matches the numeroControle width.
                 string nossoNumero = numeroAtual.ToString().PadLeft(12, '0');
 
-                string dv = CalcularNossoNumeroDigitoVerificador(nossoNumero.ToString());
+                string dv = CalcularNossoNumeroDigitoVerificador(nossoNumero);
 
-                string retorno = nossoNumero + dv;
-
-                return retorno;
+                return nossoNumero + dv;
 
             }
             catch (Exception ex)
@@ -476,7 +474,7 @@ namespace UtilitiesBriroVia
             else
             {
                 // Rounds down to the tens and adds 10, for example 37 becomes 30 + 10 - 37 = 3.
-                soma = System.Convert.ToInt32(soma / 10) * 10 + 10 - soma;
+                soma = soma / 10 * 10 + 10 - soma;
             }
             if (soma == 10)
             {
@@ -558,7 +556,7 @@ namespace UtilitiesBriroVia
         {
             int res = soma;
             res = Convert.ToInt32(res + dadosCodBarra.BARRAFIXO) % 11;
-            res = Convert.ToInt32(11 - res);
+            res = 11 - res;
             if (res == 0 || res == 10 || res == 11)
                 res = 1;
             return res.ToString();
@@ -736,8 +734,7 @@ namespace UtilitiesBriroVia
             int i = 0;
             for (int y = 0; y < codeBar.Length / 2; y++)
             {
-                string str = null;
-                str = codeBar.Substring(i, 2);
+                string str = codeBar.Substring(i, 2);
                 i = i + 2;
                 // The first digit of the pair sets the bars and the second sets the spaces. Each
                 // of the five position pairs becomes one glyph.
