@@ -17,7 +17,7 @@ namespace UtilitiesBriroVia
         static private string[] titulos;
         static LocalAgrupamento localAgrupamento;
         static int[] somarColumnIndex;
-        static bool monstrarNumGrupo;
+        static bool mostrarNumGrupo;
         static int indexColunaGrupo;
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace UtilitiesBriroVia
                     AgrupadorGrids.titulos = titulos;
                     AgrupadorGrids.localAgrupamento = localAgrupamento;
                     AgrupadorGrids.somarColumnIndex = somarColumnIndex;
-                    monstrarNumGrupo = mostrarNumGrupo;
+                    AgrupadorGrids.mostrarNumGrupo = mostrarNumGrupo;
                     AgrupadorGrids.indexColunaGrupo = indexColunaGrupo;
 
                     // An empty group name means a grand total only, as used by imprimirTotal.
@@ -529,7 +529,7 @@ namespace UtilitiesBriroVia
                         {
                             o[indexColunaGrupo] = titulos[indexTitulo];
                         }
-                        if (monstrarNumGrupo)
+                        if (mostrarNumGrupo)
                         {
                             o[indexColunaGrupo] += " - (" + contador.ToString() + ")";
                         }
@@ -541,7 +541,7 @@ namespace UtilitiesBriroVia
 
                     case (LocalAgrupamento.ACIMA):
                         o[indexColunaGrupo] = titulos[indexTitulo];
-                        if (monstrarNumGrupo)
+                        if (mostrarNumGrupo)
                         {
                             o[indexColunaGrupo] += " - (" + contador.ToString() + ")";
                         }
@@ -561,7 +561,7 @@ namespace UtilitiesBriroVia
 
                         //Segundo é o de cima para a quantidade de linhas de grupo ser validada corretamente.
                         o[indexColunaGrupo] = titulos[indexTitulo];
-                        if (monstrarNumGrupo)
+                        if (mostrarNumGrupo)
                         {
                             o[indexColunaGrupo] += " - (" + contador.ToString() + ")";
                         }
