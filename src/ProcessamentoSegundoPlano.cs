@@ -375,19 +375,19 @@ namespace UtilitiesBriroVia
             {
                 // Margin kept on each side of the bar. A 500 x 300 grid gives a bar 420 wide at x
                 // = 40 and y = 150 - 11 = 139, since 23 / 2 is 11 in integer division.
-                int larguraInferiordataGridView = 40;
+                int margemLateral = 40;
 
-                ProgressBar progressBarr = new ProgressBar();
-                progressBarr.Visible = true;
+                ProgressBar progressBar = new ProgressBar();
+                progressBar.Visible = true;
                 // With only left and right anchors, the bar stretches with the panel's width and
                 // is not pinned to the top or bottom.
-                progressBarr.Anchor = AnchorStyles.Left | AnchorStyles.Right;
-                progressBarr.Size = new System.Drawing.Size(dataGridView.Width - larguraInferiordataGridView * 2, 23);
-                progressBarr.Style = ProgressBarStyle.Marquee;
-                progressBarr.MarqueeAnimationSpeed = 20;
-                progressBarr.Location = new System.Drawing.Point(larguraInferiordataGridView, (dataGridView.Height / 2) - (progressBarr.Height / 2));
-                progressBarr.Name = "progressBarSegundoPlano";
-                return progressBarr;
+                progressBar.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+                progressBar.Size = new System.Drawing.Size(dataGridView.Width - margemLateral * 2, 23);
+                progressBar.Style = ProgressBarStyle.Marquee;
+                progressBar.MarqueeAnimationSpeed = 20;
+                progressBar.Location = new System.Drawing.Point(margemLateral, (dataGridView.Height / 2) - (progressBar.Height / 2));
+                progressBar.Name = "progressBarSegundoPlano";
+                return progressBar;
             }
             catch (Exception ex)
             {
