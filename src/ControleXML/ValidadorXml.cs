@@ -60,12 +60,12 @@ namespace UtilitiesBriroVia.ControleXML
             {
                 // Strips the namespace from the message so the user sees only the element names;
                 // the original exception is kept as the inner one.
-                string teste = excecao.Message.Replace("no espaço para nome '" + namespacePadrao + "'", "").Replace(namespacePadrao + ":", "");
+                string mensagem = excecao.Message.Replace("no espaço para nome '" + namespacePadrao + "'", "").Replace(namespacePadrao + ":", "");
                 if (xmlAuxiliar != null)
                 {
                     xmlAuxiliar.Close();
                 }
-                throw new XmlSchemaValidationException(teste, excecao);
+                throw new XmlSchemaValidationException(mensagem, excecao);
             }
             catch (Exception excecao)
             {
