@@ -231,53 +231,53 @@ namespace UtilitiesBriroVia.FiltroDinamico
                 #endregion
 
                 #region Cria os labels
-                System.Windows.Forms.Label label1 = new System.Windows.Forms.Label();
-                label1.AutoSize = true;
-                label1.Location = new Point(comboBoxJuncao.Location.X, 8);
-                label1.Name = "label1" + linhaAtual;
-                label1.Size = new Size(42, 13);
-                label1.TabIndex = 7;
-                label1.Text = "Junção";
+                System.Windows.Forms.Label labelJuncao = new System.Windows.Forms.Label();
+                labelJuncao.AutoSize = true;
+                labelJuncao.Location = new Point(comboBoxJuncao.Location.X, 8);
+                labelJuncao.Name = "label1" + linhaAtual;
+                labelJuncao.Size = new Size(42, 13);
+                labelJuncao.TabIndex = 7;
+                labelJuncao.Text = "Junção";
 
-                System.Windows.Forms.Label label2 = new System.Windows.Forms.Label();
-                label2.AutoSize = true;
-                label2.Location = new Point(comboBoxFiltro.Location.X, 8);
-                label2.Name = "label2" + linhaAtual;
-                label2.Size = new Size(29, 13);
-                label2.TabIndex = 2;
-                label2.Text = "Filtro";
+                System.Windows.Forms.Label labelFiltro = new System.Windows.Forms.Label();
+                labelFiltro.AutoSize = true;
+                labelFiltro.Location = new Point(comboBoxFiltro.Location.X, 8);
+                labelFiltro.Name = "label2" + linhaAtual;
+                labelFiltro.Size = new Size(29, 13);
+                labelFiltro.TabIndex = 2;
+                labelFiltro.Text = "Filtro";
 
-                System.Windows.Forms.Label label3 = new System.Windows.Forms.Label();
-                label3.AutoSize = true;
-                label3.Location = new Point(comboBoxOperacao.Location.X, 8);
-                label3.Name = "label3" + linhaAtual;
-                label3.Size = new Size(54, 13);
-                label3.TabIndex = 8;
-                label3.Text = "Operação";
+                System.Windows.Forms.Label labelOperacao = new System.Windows.Forms.Label();
+                labelOperacao.AutoSize = true;
+                labelOperacao.Location = new Point(comboBoxOperacao.Location.X, 8);
+                labelOperacao.Name = "label3" + linhaAtual;
+                labelOperacao.Size = new Size(54, 13);
+                labelOperacao.TabIndex = 8;
+                labelOperacao.Text = "Operação";
 
-                System.Windows.Forms.Label label4 = new System.Windows.Forms.Label();
-                label4.AutoSize = true;
-                label4.Location = new Point(panelValor.Location.X, 8);
-                label4.Name = "label4" + linhaAtual;
-                label4.Size = new Size(31, 13);
-                label4.TabIndex = 4;
-                label4.Text = "Valor";
+                System.Windows.Forms.Label labelValor = new System.Windows.Forms.Label();
+                labelValor.AutoSize = true;
+                labelValor.Location = new Point(panelValor.Location.X, 8);
+                labelValor.Name = "label4" + linhaAtual;
+                labelValor.Size = new Size(31, 13);
+                labelValor.TabIndex = 4;
+                labelValor.Text = "Valor";
                 #endregion
 
                 #region Cria o painel e adiciona os componentes
                 Panel panel = new Panel();
-                panel.Controls.Add(label3); // operação
+                panel.Controls.Add(labelOperacao);
                 // apenas a primeira linha não tem junção (auto ajuste do layout)
                 if (flowLayoutPanel1.Controls.Count > 0)
-                    panel.Controls.Add(label1);
+                    panel.Controls.Add(labelJuncao);
                 if (flowLayoutPanel1.Controls.Count > 0)
                     panel.Controls.Add(comboBoxJuncao);
                 panel.Controls.Add(buttonRemover);
-                panel.Controls.Add(label4); // valor
+                panel.Controls.Add(labelValor);
                 panel.Controls.Add(panelValor);
                 panel.Controls.Add(comboBoxOperacao);
                 panel.Controls.Add(comboBoxFiltro);
-                panel.Controls.Add(label2); // filtro
+                panel.Controls.Add(labelFiltro);
                 panel.Location = new Point(0, 0);
                 panel.Name = "panel" + linhaAtual;
                 panel.Size = new Size(1016, tamanhoPainel);
@@ -407,20 +407,20 @@ namespace UtilitiesBriroVia.FiltroDinamico
                 ((ComboBox)comboBoxFiltro.FirstOrDefault()).SelectedValue = filtro.NomeBanco;
 
                 // The operation must be one of the ids in the list built for that field's type.
-                comboBoxFiltro = panel.Controls.Cast<Control>().Where(control => control.Name.Contains("comboBoxOperacao"));
-                ((ComboBox)comboBoxFiltro.FirstOrDefault()).SelectedValue = operacao;
+                IEnumerable<Control> comboBoxOperacao = panel.Controls.Cast<Control>().Where(control => control.Name.Contains("comboBoxOperacao"));
+                ((ComboBox)comboBoxOperacao.FirstOrDefault()).SelectedValue = operacao;
 
-                comboBoxFiltro = panel.Controls.Cast<Control>().Where(control => control.Name.Contains("panelValor"));
+                IEnumerable<Control> panelValor = panel.Controls.Cast<Control>().Where(control => control.Name.Contains("panelValor"));
                 // The value input is recognised by its type name. MaskedTextBox and DateTimePicker
                 // fall to the default case and receive the value through Text.
-                switch (comboBoxFiltro.FirstOrDefault().Controls[0].GetType().Name.ToUpper())
+                switch (panelValor.FirstOrDefault().Controls[0].GetType().Name.ToUpper())
                 {
                     case "COMBOBOX":
-                        ((ComboBox)comboBoxFiltro.FirstOrDefault().Controls[0]).SelectedValue = valor;
+                        ((ComboBox)panelValor.FirstOrDefault().Controls[0]).SelectedValue = valor;
                         break;
                     case "TEXTBOX":
                     default:
-                        comboBoxFiltro.FirstOrDefault().Controls[0].Text = valor;
+                        panelValor.FirstOrDefault().Controls[0].Text = valor;
                         break;
                 }
             }
