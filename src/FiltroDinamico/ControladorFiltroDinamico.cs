@@ -77,8 +77,7 @@ namespace UtilitiesBriroVia.FiltroDinamico
                     painel.Name = "painelFiltroDinamico";
                     painel.Size = new System.Drawing.Size(50, 50);
                     painel.Location = new System.Drawing.Point(0, controlVinculado.Location.Y);
-                    painel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                            | System.Windows.Forms.AnchorStyles.Right)));
+                    painel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
                     painel.TabIndex = 0;
 
                     ControladorFiltroDinamico.distanciaGrid = controlVinculado.Location.X;
