@@ -66,7 +66,7 @@ namespace UtilitiesBriroVia.ControleXML
                     XmlDocument docXml = new XmlDocument();
                     docXml.LoadXml(tx);
                     // Set after LoadXml, so it does not affect how the text was parsed; InnerXml
-                    // also drops the declaration written above.
+                    // keeps the declaration written above.
                     docXml.PreserveWhitespace = true; //NECESSÁRIO PARA O ASSINADOR DO SAT
                     return docXml.InnerXml;
                 }
